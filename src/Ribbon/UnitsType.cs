@@ -1,0 +1,12 @@
+namespace Autodesk.Civil.UIWindows.Ribbon
+{
+    /// <summary>
+    /// Unit categories the toolbar uses.
+    /// </summary>
+    public enum UnitsType
+    {
+        Distance,
+        Speed,
+        Station
+    }
+}
