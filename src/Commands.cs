@@ -37,7 +37,7 @@ namespace Autodesk.Civil.UIWindows
         {
             // The URL is read from the product key under HKEY_LOCAL_MACHINE; if the value is
             // absent, nothing is opened.
-            object url = Registry.LocalMachine
+            object url = Microsoft.Win32.Registry.LocalMachine
                 .OpenSubKey(Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.Current.MachineRegistryProductRootKey)
                 .GetValue("HelpDownloadURL");
             if (url != null)

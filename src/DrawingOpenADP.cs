@@ -1,6 +1,5 @@
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.ApplicationServices.Core;
-using Autodesk.AutoCAD.Runtime;
 using Autodesk.Civil.Internal;
 using Autodesk.Civil.Logging;
 using AeccDesktopConnector;

@@ -1,4 +1,4 @@
-using Autodesk.Civil.BelretecUiMgd.PressurePipes;
+using Autodesk.Civil.AeccUiMgd.PressurePipes;
 using Autodesk.Windows;
 using System;
 using System.Windows.Input;

@@ -10,8 +10,6 @@ using System.Windows.Interop;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.Civil.DataShortcuts;
-using Autodesk.AutoCAD.Geometry;
-using RegistryPath = Autodesk.ADUIPalettes.RegistryPath;
 
 namespace Autodesk.Civil.UIWindows
 {

@@ -14,8 +14,6 @@ using Autodesk.Civil.AeccUiMgd.Roadway;
 using Autodesk.Civil.AeccUiMgd.PressurePipes;
 using Autodesk.Civil.DatabaseServices;
 using Autodesk.Civil.UIWindows.Resources;
-using Autodesk.Civil.DynamicRibbon;
-using Autodesk.Civil.DynamicRibbon.UI;
 using Autodesk.Civil.Windows;
 
 using Autodesk.AutoCAD.Ribbon;
@@ -465,6 +463,35 @@ namespace Autodesk.Civil.UIWindows
 			}
 			return strTabTitle;
 		} 
+
+		/// <summary>
+		/// Adds the name of the first selected point cloud to the title. Any other selection keeps
+		/// the plain resource title.
+		/// </summary>
+		private static string GetPointCloudTabTitle()
+		{
+			string strTabTitle = Resources.Resources.TAB_TITLE_POINT_CLOUD;
+
+			ObjectIdCollection ids = RibbonServices.getCurrentSelectionSet();
+			if (ids.Count == 0)
+				return strTabTitle;
+
+			if (ContextRuleHelpers.HasTransactionManager())
+			{
+				using (ContextRuleHelpers.RibbonTransaction rt = ContextRuleHelpers.StartRibbonTransaction())
+				{
+					PointCloud pointCloud = rt.GetObject(ids[0], OpenMode.ForRead, true) as PointCloud;
+					if (pointCloud != null)
+					{
+						strTabTitle = strTabTitle.Trim();
+						string pointCloudName = GetEntityName(pointCloud);
+						if (pointCloudName.Length > 0)
+							strTabTitle += ": " + pointCloudName;
+					}
+				}
+			}
+			return strTabTitle;
+		}
 
 		/// <summary>
 		/// Chooses the title by tab id suffix, compared ordinally. Tabs with other ids get "". The

@@ -85,6 +85,18 @@ namespace Autodesk.Civil.UIWindows
             OnRibbonPaletteSetLoaded(sender as RibbonPaletteSet);
         }
 
+        /// <summary>
+        /// A restored workspace brings its ribbon back, so the ribbon is set up again as after a
+        /// workspace load.
+        /// </summary>
+        static void CuiEventManager_WorkspaceRestore(object sender, EventArgs e)
+        {
+            if (RibbonExists())
+            {
+                OnRibbonPaletteSetLoaded(Autodesk.AutoCAD.Ribbon.RibbonServices.RibbonPaletteSet);
+            }
+        }
+
         static void RibbonPaletteSet_TabLoaded(object sender, EventArgs e)
         {
          
@@ -347,6 +359,25 @@ namespace Autodesk.Civil.UIWindows
                 }
             }
             Autodesk.Civil.AeccUiMgd.PressurePipes.LayoutData.CurrentData.Reload();
+        }
+
+        /// <summary>
+        /// While a pressure layout tab is shown, its title follows the layout data, such as a new
+        /// network name.
+        /// </summary>
+        static void PressureLayoutPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (RibbonExists())
+            {
+                foreach (RibbonTab tab in Autodesk.AutoCAD.Ribbon.RibbonServices.RibbonPaletteSet.RibbonControl.Tabs)
+                {
+                    // Only the pressure layout tabs have a layout title.
+                    if (tab.IsVisible && GetPressureLayoutTabTitle(tab).Length > 0)
+                    {
+                        UpdateRibbonTitle(tab);
+                    }
+                }
+            }
         }
 
         static void Corridor_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)

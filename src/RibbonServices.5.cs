@@ -198,6 +198,81 @@ namespace Autodesk.Civil.UIWindows
       return retValue;
     }
 
+    /// <summary>
+    /// In an offering that is not Civil 3D, the panels of the commands it lacks are disabled. Each
+    /// tab id is checked once.
+    /// </summary>
+    private static void DisableSubsetCmdButtonsForTab(RibbonTab tab)
+    {
+      if (ApplicationServices.Application.UIBindings.CommonProperties.IsCivil3D || !s_checkedTabs.Add(tab.Id))
+      {
+        return;
+      }
+
+      foreach (var panelId in new[] { Constants.ID_PanelContextSurfaceTools, Constants.ID_PanelCivil3DOutputExport, Constants.ID_PanelSharedViews })
+      {
+        SetTogglePanelEnable(tab, panelId, false);
+      }
+    }
+
+    private static void OnSharedEditGeometryPanelActivated(RibbonTab tab)
+    {
+      OnSharedEditPanelActivated(tab, 0, ApplicationServices.Application.UIBindings.CommonProperties.IsEditGeometryPanelVisible);
+    }
+
+    private static void OnSharedEditElevationsPanelActivated(RibbonTab tab)
+    {
+      OnSharedEditPanelActivated(tab, 1, ApplicationServices.Application.UIBindings.CommonProperties.IsEditElevationsPanelVisible);
+    }
+
+    /// <summary>
+    /// On a tab whose toggle panels SetInitialTogglePanelDisplay set up, the shared panel of row
+    /// 'row' of kTogglePanels follows its shared flag. Its toggle button shows whether the panel
+    /// is visible.
+    /// </summary>
+    private static void OnSharedEditPanelActivated(RibbonTab tab, int row, bool isVisible)
+    {
+      RibbonPanel panel = tab.FindPanel(kTogglePanels[row, 0]);
+      if (panel == null)
+      {
+        return;
+      }
+
+      if (GetLocalRibbonData(tab).Init)
+      {
+        panel.IsVisible = isVisible;
+      }
+
+      if (tab.FindItem(kTogglePanels[row, 1], true) is RibbonToggleButton toggleButton)
+      {
+        toggleButton.IsChecked = panel.IsVisible;
+      }
+    }
+
+    /// <summary>
+    /// While the current drawing is in a cloud drive and the user is not authorized, the
+    /// reference commands of the active tab are disabled; otherwise they are enabled.
+    /// </summary>
+    private static void UpdateRibbonItemsForC4C3D()
+    {
+      var document = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.CurrentDocument;
+      var activeTab = Autodesk.AutoCAD.Ribbon.RibbonServices.RibbonPaletteSet.RibbonControl.ActiveTab;
+      if (document == null || activeTab == null)
+      {
+        return;
+      }
+
+      bool isEnabled = !AeccDesktopConnector.DesktopConnectorDrive.IsFileInDrives(document.Name) || WebServiceUtils.IsC4C3DAuthorized();
+      foreach (var itemId in new[] { "AECC_SynchronizeReferences", "AECC_PromoteShortCuts", "AECC_PromoteDataReference" })
+      {
+        RibbonItem item = activeTab.FindItem(itemId, true);
+        if (item != null)
+        {
+          item.IsEnabled = isEnabled;
+        }
+      }
+    }
+
     private static void CreateRibbonSeperator(RibbonPanelSource tcPanelSource)
     {
       var ribbonSeperator = new RibbonSeparator

@@ -13,7 +13,6 @@ using System.Windows.Controls;
 using Autodesk.Civil.UIWindows.Resources;
 using Autodesk.Civil.AeccUiMgd;
 using System.Windows.Data;
-using Autodesk.AutoCAD.DesktopConnector;
 
 namespace Autodesk.Civil.UIWindows
 {

@@ -1,3 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Data;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.Civil.DatabaseServices;
+using Autodesk.Civil.Windows;
+using Autodesk.Windows;
+using Themes = Autodesk.Windows.Themes;
 #pragma warning disable IDE0130
 namespace Autodesk.Civil.UIWindows;
 #pragma warning restore IDE0130
@@ -514,6 +525,37 @@ public partial class RibbonServices
 			// PipeNetworkContextRibbonUICommandHandlers uses PIPE_NETWORK_ID to interate through the network.
 			EnablePipeNetworkContextualRibbon(modifyPipeNetworkPanel.Source.Items,
 			enableContextItem);
+		}
+	}
+
+	/// <summary>
+	/// Enables or disables every item of the pipe network modify panel, including the items of its
+	/// row panels and split buttons.
+	/// </summary>
+	private static void EnablePipeNetworkContextualRibbon(RibbonItemCollection items, bool enable)
+	{
+		foreach (RibbonItem item in items)
+		{
+			item.IsEnabled = enable;
+			if (item is RibbonRowPanel rowPanel)
+			{
+				EnablePipeNetworkContextualRibbon(rowPanel.Items, enable);
+			}
+			else if (item is RibbonSplitButton splitButton)
+			{
+				EnablePipeNetworkContextualRibbon(splitButton.Items, enable);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Gives the Change Pipe Connection button's tooltip its expanded text, unless it has one.
+	/// </summary>
+	private static void AddExpandedTooltipForResetConnection(RibbonTab tab)
+	{
+		if (tab.FindItem("AECC_ResetConnection", true)?.ToolTip is RibbonToolTip toolTip && toolTip.ExpandedContent == null)
+		{
+			toolTip.ExpandedContent = Resources.Resources.RESET_CONNECTION_EXPANDED_CONTENT;
 		}
 	}
 }

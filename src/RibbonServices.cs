@@ -17,6 +17,30 @@ namespace Autodesk.Civil.UIWindows {
 		protected static Dictionary<Autodesk.Windows.RibbonTab, LocalRibbonData> s_Tab2LocalData = new Dictionary<Autodesk.Windows.RibbonTab, LocalRibbonData>();
 
 		/// <summary>
+		/// What has been done once for a tab: its toggle panels set up (Init) and its change
+		/// handlers registered.
+		/// </summary>
+		protected class LocalRibbonData
+		{
+			public bool Init;
+			public bool TabChangeEventHandlersRegistered;
+		}
+
+		/// <summary>
+		/// Returns the tab's local data, made on the first request.
+		/// </summary>
+		protected static LocalRibbonData GetLocalRibbonData(Autodesk.Windows.RibbonTab tab)
+		{
+			LocalRibbonData data;
+			if (!s_Tab2LocalData.TryGetValue(tab, out data))
+			{
+				data = new LocalRibbonData();
+				s_Tab2LocalData[tab] = data;
+			}
+			return data;
+		}
+
+		/// <summary>
 		/// Maps a context tab Id to its localized title. Several Ids share one title, for example
 		/// the single and data-reference alignment tabs both show the alignment title. Each row is
 		/// {tab Id, title}, so lookups scan column 0 and read column 1.
@@ -264,19 +288,6 @@ namespace Autodesk.Civil.UIWindows {
 			};
 
 		static string sProjectionTabTitle = null;
-
-		#region Private constants
-		private const string UID_PANEL_REHAB_CORRIDOR = "ID_ContextCSV_REHAB_Corridor";
-		private const string UID_PANEL_REHAB_MANAGER = "ID_ContextCSV_REHAB_Manager";
-		private const string c3dstocksubassemblies_newrehabdll = "c3dstocksubassemblies.dll";
-		private const string c3dstocksubassemblies_newrehabdll2 = "c3dstocksubassemblies_newrehab.dll";
-		private const string Overlay_Level_1Lane_1Side = "Subassembly.Overlay_Level_1Lane_1Side";
-		private const string Overlay_Mill_Level_1Lane_1Side = "Subassembly.Overlay_Mill_Level_1Lane_1Side";
-		private const string Overlay_Mill_1Lane_1Side = "Subassembly.Overlay_Mill_1Lane_1Side";
-		private const string Overlay_Mill_Crown = "Subassembly.Overlay_Mill_Crown";
-		private const string Overlay_Mill_Level_Crown = "Subassembly.Overlay_Mill_Level_Crown";
-		private const string Overlay_Level_Crown = "Subassembly.Overlay_Level_Crown";
-		#endregion Private constants
 
 		/// <summary>
 		/// Tab Ids already processed; a HashSet keeps each Id at most once.

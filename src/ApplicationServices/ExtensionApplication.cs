@@ -1,8 +1,6 @@
 using Autodesk.AutoCAD.Runtime;
 using System.Diagnostics;
 using System.Linq;
-using Autodesk.Civil.UIWindows.Utils;
-using Autodesk.Civil.UIWindows.Runtime.Interop;
 
 namespace Autodesk.Civil.UIWindows.ApplicationServices
 {

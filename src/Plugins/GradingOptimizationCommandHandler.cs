@@ -36,6 +36,17 @@ namespace Autodesk.Civil.UIWindows.Plugins
             }
         }
 
+        /// <summary>
+        /// The install state given when the button was built; null when the handler checks it at
+        /// each click.
+        /// </summary>
+        private readonly bool? m_isInstalled;
+
+        public GradingOptimizationCommandHandler(bool? isInstalled = null)
+        {
+            m_isInstalled = isInstalled;
+        }
+
         public event EventHandler CanExecuteChanged;
 
         public bool CanExecute(object parameter)
@@ -90,7 +101,7 @@ namespace Autodesk.Civil.UIWindows.Plugins
         public void Execute(object parameter)
         {
             // The user is not running Grading Optimization.
-            if (!IsGradingOptimizationInstalled())
+            if (!(m_isInstalled ?? IsGradingOptimizationInstalled()))
             {
                 // The click time is recorded before the dialog opens, because ShowDialog blocks
                 // until the user closes it.

@@ -1,6 +1,5 @@
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.Windows;
-using Autodesk.Windows.ToolBars;
 using System;
 using System.Windows;
 using System.Windows.Input;

@@ -7,7 +7,6 @@ using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.Civil.UIWindows.Resources;
 using Autodesk.Windows;
-using Autodesk.Windows.ToolBars;
 using Autodesk.Civil.UIWindows.Plugins;
 using System.Windows.Interop;
 using System.Windows.Navigation;

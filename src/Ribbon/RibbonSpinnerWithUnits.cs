@@ -5,12 +5,8 @@ using System.Windows.Data;
 
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.Windows;
-using Autodesk.Civil.AeccUiMgd.Properties;
-using Autodesk.Civil.AeccUiMgd.UiWindows.RibbonUI;
 using Autodesk.Windows;
 using Autodesk.Civil.AeccUiMgd;
-using Autodesk.Civil.UIWindows.Ribbon.ViewModelHelpers.Methods;
-using Autodesk.Civil.UIWindows.Ribbon.ViewModelHelpers.ViewModels;
 
 namespace Autodesk.Civil.UIWindows.Ribbon
 {
