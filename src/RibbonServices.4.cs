@@ -66,7 +66,7 @@ namespace Autodesk.Civil.UIWindows
             {
                 // Handlers are registered on every tab, not only contextual ones, so later
                 // activations and property changes are seen.
-                RegisterTabChangeEventHandlers(tab);
+                RegisterContextualTabChangeEventHandlers(tab);
 
                 // if an active tab, then activating it.
                 if (tab.IsActive)
