@@ -45,14 +45,14 @@ namespace Autodesk.Civil.UIWindows
         private static FileLogger _logger = new FileLogger(FileLogger.GetLogFile(string.Empty));
         private static Stopwatch _timer = new Stopwatch();
         /// <summary>
-        /// These are Stopwatch ticks, but they are passed to TimeSpan, which counts 100 ns ticks,
-        /// so the seconds are only right when the Stopwatch frequency is 10 MHz.
+        /// These are TimeSpan ticks of 100 ns, read from the stopwatch's elapsed time, so the
+        /// seconds are right whatever the Stopwatch frequency.
         /// </summary>
         private static long _start = 0;
         private static long _dialogToOpen = 0;
         /// <summary>
-        /// Never cleared by Reset, so once a dialog is recorded every later open is reported as
-        /// coming from the dialog.
+        /// Cleared by Reset, so only an open whose dialog was recorded is reported as coming from
+        /// the dialog.
         /// </summary>
         private static bool _isSelectFileDialogOpenned = false;
         private static Dictionary<string, Tuple<long, bool>> _fileWillOpen = new Dictionary<string, Tuple<long, bool>>();
@@ -67,6 +67,7 @@ namespace Autodesk.Civil.UIWindows
             _timer.Reset();
             _start = 0;
             _dialogToOpen = 0;
+            _isSelectFileDialogOpenned = false;
             _fileWillOpen.Clear();
             _beginOpen.Clear();
             _endOpen.Clear();
@@ -119,11 +120,13 @@ namespace Autodesk.Civil.UIWindows
                 waypoint.addAttribute("DwgOpenDuration", dwgOpenCost);
                 waypoint.addAttribute("EndingDuration", endingCost);
                 waypoint.addAttribute("FinishingDuration", finishingCost);
-                // Throws if no counts were recorded for this file; the catch below then drops the
-                // waypoint.
-                foreach (KeyValuePair<string, int> item in _counts[filename])
+                // A file with no recorded counts still sends its waypoint, without count attributes.
+                if (_counts.TryGetValue(filename, out Dictionary<string, int> counts))
                 {
-                    waypoint.addAttribute(item.Key, item.Value);
+                    foreach (KeyValuePair<string, int> item in counts)
+                    {
+                        waypoint.addAttribute(item.Key, item.Value);
+                    }
                 }
                 waypoint.reached();
             }
@@ -146,7 +149,7 @@ namespace Autodesk.Civil.UIWindows
         {
             _logger.Log(FileLogger.LogType.Debug,
                 "[DrawingOpenADP]RecordDialogToOpen");
-            _dialogToOpen = _timer.ElapsedTicks;
+            _dialogToOpen = _timer.Elapsed.Ticks;
             _isSelectFileDialogOpenned = true;
         }
 
@@ -158,7 +161,7 @@ namespace Autodesk.Civil.UIWindows
             // flag.
             if (!_fileWillOpen.ContainsKey(filename))
             {
-                _fileWillOpen[filename] = new Tuple<long, bool>(_timer.ElapsedTicks, readOnly);
+                _fileWillOpen[filename] = new Tuple<long, bool>(_timer.Elapsed.Ticks, readOnly);
             }
             else
             {
@@ -175,7 +178,7 @@ namespace Autodesk.Civil.UIWindows
             // calls.
             if (!_beginOpen.ContainsKey(filename))
             {
-                _beginOpen[filename] = _timer.ElapsedTicks;
+                _beginOpen[filename] = _timer.Elapsed.Ticks;
             }
         }
 
@@ -183,14 +186,14 @@ namespace Autodesk.Civil.UIWindows
         {
             _logger.Log(FileLogger.LogType.Debug,
                 "[DrawingOpenADP]RecordEndOpen: " + filename);
-            _endOpen[filename] = _timer.ElapsedTicks;
+            _endOpen[filename] = _timer.Elapsed.Ticks;
         }
 
         public static void RecordEnd(string filename)
         {
             _logger.Log(FileLogger.LogType.Debug,
                 "[DrawingOpenADP]RecordEnd: " + filename);
-            _end[filename] = _timer.ElapsedTicks;
+            _end[filename] = _timer.Elapsed.Ticks;
         }
 
         public static void RecordFinished(string filename)
@@ -198,7 +201,7 @@ namespace Autodesk.Civil.UIWindows
             _logger.Log(FileLogger.LogType.Debug,
                 "[DrawingOpenADP]RecordFinished: " + filename);
             // Track runs before Reset because it reads the dictionaries that Reset clears.
-            _finished = _timer.ElapsedTicks;
+            _finished = _timer.Elapsed.Ticks;
             Track(filename);
             Reset();
         }

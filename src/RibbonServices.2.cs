@@ -213,6 +213,8 @@ public partial class RibbonServices
                     OnViewTabActivated(ribbonTab2);
                 }
             }
+
+            result = ribbonTab != null;
         }
 
         return result;

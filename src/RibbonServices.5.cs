@@ -418,6 +418,10 @@ namespace Autodesk.Civil.UIWindows
         {
           RibbonServices.OnContextPondSelectSingleTabActivated(tab);
         }
+        else if (tab.Id.EndsWith(Constants.ID_TabHome, StringComparison.Ordinal))
+        {
+          Plugins.GradingOptimizationRibbonService.OnHomeTabActive(tab);
+        }
 
         // The projection tab title is refreshed whatever tab was activated, because it is looked
         // up across the whole ribbon rather than taken from the activated tab.
