@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Autodesk.Civil.Internal;
 using Autodesk.Windows;
 using HostProgram;
 using Xunit;
@@ -17,14 +18,29 @@ namespace Tests
     {
         public static void Run(Action test)
         {
+            // Mono keeps machine keys in MONO_REGISTRY_PATH, but user keys always in $HOME/.mono:
+            // the product's user keys are cleared instead.
             var registry = Path.Combine(Path.GetTempPath(), "reg-" + Guid.NewGuid());
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
+            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"Software\Autodesk", false);
             var domain = AppDomain.CreateDomain("test", null, AppDomain.CurrentDomain.SetupInformation);
-            try { domain.DoCallBack(new CrossAppDomainDelegate(test)); }
+            try { domain.DoCallBack(new Invoker { Test = test }.Go); }
             finally
             {
                 AppDomain.Unload(domain);
                 if (Directory.Exists(registry)) Directory.Delete(registry, true);
+            }
+        }
+
+        /// <summary>Runs the test in the other domain and brings its failure back as text.</summary>
+        [Serializable]
+        private class Invoker
+        {
+            public Action Test;
+            public void Go()
+            {
+                try { Test(); }
+                catch (Exception e) { throw new Exception(e.ToString()); }
             }
         }
 
@@ -45,5 +61,6 @@ namespace Tests
 
         public static RibbonTab Tab(string id) => Host.Palette.RibbonControl.Tabs.Single(t => t.Id == "CIVIL." + id);
         public static RibbonItem Item(string tabId, string itemId) => Tab(tabId).FindItem(itemId, true);
+        public static AdpWaypoint LastWaypoint(string name) => AdpWaypoint.Reached.Last(w => w.Name == name);
     }
 }

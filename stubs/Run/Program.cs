@@ -32,6 +32,7 @@ namespace HostProgram
             Autodesk.Civil.AeccRibbonCommandHandler.Report = c => Out.WriteLine("command: " + c);
             Autodesk.Civil.AeccUiMgd.PressurePipes.LayoutData.Report = c => Out.WriteLine(c);
 
+            Autodesk.AutoCAD.Runtime.SystemObjects.ServiceDictionary.Add("AxUi");
             Microsoft.Win32.Registry.LocalMachine.CreateSubKey(HostApplicationServices.Current.MachineRegistryProductRootKey).Dispose();
             AcadApp.SetSystemVariable("COLORTHEME", (short)0);
             AcadApp.SetSystemVariable("STATUSBAR", (short)0);
