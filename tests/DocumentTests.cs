@@ -33,6 +33,10 @@ namespace Tests
             Assert.False(((RibbonToolTip)Item("ID_Civil3DManage", "AECC_SynchronizeReferences").ToolTip).IsHelpEnabled);
             Assert.Contains("tooltip: AECC_SynchronizeReferences content", Do("auth on", "tooltip AECC_SynchronizeReferences"));
             Assert.Contains("tooltip: AECC_CreateDataShortcuts content", Do("auth off", "tooltip AECC_CreateDataShortcuts"));
+            Do("tab activate ID_Civil3DAnalyze", "tab activate ID_Civil3DManage");
+            Assert.False(Item("ID_Civil3DManage", "AECC_SynchronizeReferences").IsEnabled);
+            Do("auth on", "tab activate ID_Civil3DAnalyze", "tab activate ID_Civil3DManage");
+            Assert.True(Item("ID_Civil3DManage", "AECC_SynchronizeReferences").IsEnabled);
         });
 
         [Fact]

@@ -15,8 +15,9 @@ namespace Tests
         {
             Start();
             Assert.Equal("CIVIL.ID_Civil3DManage", LastWaypoint("CIV3D.Ribbon")["TabId"]);
-            Do("tab activate ID_Civil3DAnalyze");
+            Do("tab activate ID_Civil3DAnalyze", "contextual ID_ContextSurfaceTin");
             Assert.Single(Autodesk.Civil.Internal.AdpWaypoint.Reached, w => (string)w["TabId"] == "CIVIL.ID_Civil3DAnalyze");
+            Assert.Single(Autodesk.Civil.Internal.AdpWaypoint.Reached, w => (string)w["TabId"] == "CIVIL.ID_ContextSurfaceTin");
         });
 
         [Fact]
@@ -106,6 +107,8 @@ namespace Tests
             Assert.False(Tab("ID_Civil3DAnalyze").FindPanel("ID_PanelCivil3DAnalyzeQTO").IsVisible);
             Assert.True(Item("ID_Civil3DAnalyze", "AECC_LaunchHydrographs").IsVisible);
             Assert.False(Item("ID_Civil3DAnalyze", "AECC_LaunchStormSewers").IsVisible);
+            Do("tab show ID_ContextSurfaceTin", "tab activate ID_ContextSurfaceTin");
+            Assert.False(Tab("ID_ContextSurfaceTin").FindPanel("ID_PanelContextSurfaceTools").IsEnabled);
 
             Do("add Network Name=Storm IsReadOnlyReferenceObject=true", "add Pipe NetworkId=1", "select 2", "tab show ID_ContextPipeNetworkSelect",
                "tab activate ID_ContextPipeNetworkSelect");

@@ -22,6 +22,9 @@ namespace Tests
             Assert.True(RibbonServices.ShowDriveTab(false));
             Assert.False(Tab("ID_ContextDrive").IsVisible);
             Assert.False(RibbonServices.ShowTab("ID_ContextNoSuchTab", true));
+            Assert.True(RibbonServices.ShowCorridorSectionEditorTab(false));
+            Autodesk.Civil.AeccUiMgd.Roadway.CorridorSectionEditorData.Instance().IsShowPreviewPanel = true;
+            Assert.True(Autodesk.Civil.UIWindows.ApplicationServices.Application.UIBindings.CommonProperties.IsShowSectionEditPreviewPanel);
         });
 
         [Fact]
