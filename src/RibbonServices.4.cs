@@ -65,7 +65,8 @@ namespace Autodesk.Civil.UIWindows
             foreach (RibbonTab tab in paletteSet.RibbonControl.Tabs)
             {
                 // Handlers are registered on every tab, not only contextual ones, so later
-                // activations and property changes are seen.
+                // activations and property changes are seen. The per-tab flag keeps a tab that is
+                // later displayed as a contextual tab from being registered twice.
                 RegisterContextualTabChangeEventHandlers(tab);
 
                 // if an active tab, then activating it.
