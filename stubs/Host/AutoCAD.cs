@@ -43,7 +43,6 @@ namespace Autodesk.AutoCAD.Runtime
     {
         public int ProductLcid { get; set; } = 1033;
         public event EventHandler<DynamicLinkerEventArgs> ModuleLoaded;
-        public void LoadModule(string fileName) => ModuleLoaded?.Invoke(this, new DynamicLinkerEventArgs { FileName = fileName });
     }
 
     public static class SystemObjects
@@ -301,7 +300,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
             public static object GetSystemVariable(string name) => UIBindings.SystemVariables[name].Value;
             public static object TryGetSystemVariable(string name) => GetSystemVariable(name);
             public static void SetSystemVariable(string name, object value) => UIBindings.SystemVariables[name].Value = value;
-            public static void Quit() => QuitWillStart?.Invoke(null, EventArgs.Empty);
         }
     }
 

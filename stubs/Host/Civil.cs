@@ -248,8 +248,6 @@ namespace Autodesk.Civil.ApplicationServices
     /// <summary>A drawing as the civil layer sees it, with its layout and drive modes.</summary>
     public class CivilDocument
     {
-        internal CivilDocument(Autodesk.AutoCAD.ApplicationServices.Document document) { Document = document; }
-        public Autodesk.AutoCAD.ApplicationServices.Document Document { get; }
         public bool IsDriveActive { get; set; }
         internal bool PlanLayout, PlanLayoutByPath, ProfileLayout, ProfileLayoutByPath;
     }
@@ -265,7 +263,7 @@ namespace Autodesk.Civil.ApplicationServices
             {
                 var doc = AcadApp.DocumentManager.MdiActiveDocument;
                 if (doc == null) return null;
-                return Docs.TryGetValue(doc, out var c) ? c : Docs[doc] = new CivilDocument(doc);
+                return Docs.TryGetValue(doc, out var c) ? c : Docs[doc] = new CivilDocument();
             }
         }
     }

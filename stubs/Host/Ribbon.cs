@@ -97,14 +97,9 @@ namespace Autodesk.Windows
     {
         public object Value { get => Get<object>(); set => Set(ValidateValue(value)); }
         public object ValueBinding { get => Get<object>(); set => Set(value); }
-        public double Minimum { get => Get(double.MinValue); set => Set(value); }
-        public double Maximum { get => Get(double.MaxValue); set => Set(value); }
-        public string TextValue { get => ConvertToString(Value, null); set => Value = ConvertFromString(value, null); }
-        public void SpinUp() => Value = Spin(Value, true);
-        public void SpinDown() => Value = Spin(Value, false);
         protected virtual string ConvertToString(object value, System.Globalization.CultureInfo info) => Convert.ToString(value, info);
         protected virtual object ConvertFromString(string value, System.Globalization.CultureInfo info) => double.Parse(value, info);
-        protected virtual object ValidateValue(object value) => Math.Min(Maximum, Math.Max(Minimum, (double)value));
+        protected virtual object ValidateValue(object value) => value;
         protected virtual object Spin(object value, bool up) => (double)value + (up ? 1 : -1);
     }
 
@@ -150,16 +145,16 @@ namespace Autodesk.Windows
             (searchDeep ? RibbonPanelSource.Flatten(Source.Items) : Source.Items).FirstOrDefault(i => i.Id == id);
     }
 
-    public class TabTheme { public string Name { get; set; } }
+    public class TabTheme { }
 
     public static class TabThemes
     {
         public static Dictionary<string, TabTheme> CustomThemes { get; } = new Dictionary<string, TabTheme>();
-        public static TabTheme Blue { get; } = new TabTheme { Name = "Blue" };
-        public static TabTheme Cyan { get; } = new TabTheme { Name = "Cyan" };
-        public static TabTheme Green { get; } = new TabTheme { Name = "Green" };
-        public static TabTheme Purple { get; } = new TabTheme { Name = "Purple" };
-        public static TabTheme Yellow { get; } = new TabTheme { Name = "Yellow" };
+        public static TabTheme Blue { get; } = new TabTheme();
+        public static TabTheme Cyan { get; } = new TabTheme();
+        public static TabTheme Green { get; } = new TabTheme();
+        public static TabTheme Purple { get; } = new TabTheme();
+        public static TabTheme Yellow { get; } = new TabTheme();
     }
 
     public class RibbonTab : RibbonObject
@@ -223,10 +218,9 @@ namespace Autodesk.Windows
         public RibbonControl() { Tabs = new RibbonTabCollection(this); }
         public RibbonTabCollection Tabs { get; }
         public bool IsLoaded { get; set; } = true;
-        public bool HasFocus { get; private set; }
         public RibbonTab ActiveTab => Tabs.FirstOrDefault(t => t.IsActive);
         public RibbonTab FindTab(string id) => Tabs.FirstOrDefault(t => t.Id == id);
-        public void Focus() => HasFocus = true;
+        public void Focus() { }
 
         public void ShowContextualTab(RibbonTab tab, bool merge, bool activate)
         {
@@ -337,21 +331,19 @@ namespace Autodesk.Internal.InfoCenter
 {
     using Autodesk.Private.InfoCenter;
 
-    /// <summary>Shows balloons; the host reads Shown and can click a balloon's action.</summary>
+    /// <summary>Shows balloons, reported to the host, which can click a balloon's action.</summary>
     public class PaletteMgr
     {
-        public List<string> Shown { get; } = new List<string>();
         private readonly Dictionary<string, BalloonFunctionClickedEventHandler> _open = new Dictionary<string, BalloonFunctionClickedEventHandler>();
         public static Action<string> Report = _ => { };
 
         public void ShowBalloon(string msgId, string appName, string title, string mainMsg, string action, BalloonFunctionClickedEventHandler handler)
         {
-            Shown.Add(msgId);
             _open[msgId] = handler;
             Report($"balloon {msgId}: {title} - {mainMsg} [{action}]");
         }
 
-        public void ShowBalloon(string msgId, string appName, string title, System.Windows.UIElement content) => Shown.Add(msgId);
+        public void ShowBalloon(string msgId, string appName, string title, System.Windows.UIElement content) => Report($"balloon {msgId}: {title}");
         public void CloseBalloon(string msgId) => _open.Remove(msgId);
 
         public void ClickAction(string msgId)
