@@ -11,6 +11,9 @@ namespace Tests
 {
     public class DocumentTests
     {
+        /// <summary>The user's cloud authorization: only a test sets it.</summary>
+        private static void Authorize(bool authorized) => Autodesk.Civil.AeccUiMgd.WebServiceUtils.Authorized = authorized;
+
         [Fact]
         public void TheTemplateDefaultsItemShowsOnlyForATemplate() => Run(() =>
         {
@@ -31,11 +34,14 @@ namespace Tests
             Do("drive /cloud", "open /cloud/site.dwg");
             Assert.Contains("You are not entitled", Do("tooltip AECC_SynchronizeReferences"));
             Assert.False(((RibbonToolTip)Item("ID_Civil3DManage", "AECC_SynchronizeReferences").ToolTip).IsHelpEnabled);
-            Assert.Contains("tooltip: AECC_SynchronizeReferences content", Do("auth on", "tooltip AECC_SynchronizeReferences"));
-            Assert.Contains("tooltip: AECC_CreateDataShortcuts content", Do("auth off", "tooltip AECC_CreateDataShortcuts"));
+            Authorize(true);
+            Assert.Contains("tooltip: AECC_SynchronizeReferences content", Do("tooltip AECC_SynchronizeReferences"));
+            Authorize(false);
+            Assert.Contains("tooltip: AECC_CreateDataShortcuts content", Do("tooltip AECC_CreateDataShortcuts"));
             Do("tab activate ID_Civil3DAnalyze", "tab activate ID_Civil3DManage");
             Assert.False(Item("ID_Civil3DManage", "AECC_SynchronizeReferences").IsEnabled);
-            Do("auth on", "tab activate ID_Civil3DAnalyze", "tab activate ID_Civil3DManage");
+            Authorize(true);
+            Do("tab activate ID_Civil3DAnalyze", "tab activate ID_Civil3DManage");
             Assert.True(Item("ID_Civil3DManage", "AECC_SynchronizeReferences").IsEnabled);
         });
 
@@ -88,7 +94,10 @@ namespace Tests
             Start();
             Do("drive /cloud");
             Assert.Contains("balloon NoC4C3DAuth", Do("open /cloud/a.dwg latestref"));
-            Assert.DoesNotContain("balloon", Do("open /cloud/b.dwg", "auth on", "open /cloud/c.dwg latestref", "auth off", "open /local/d.dwg latestref"));
+            Assert.DoesNotContain("balloon", Do("open /cloud/b.dwg", "open /local/d.dwg latestref"));
+            Authorize(true);
+            Assert.DoesNotContain("balloon", Do("open /cloud/c.dwg latestref"));
+            Authorize(false);
             Do("click NoC4C3DAuth");
             Assert.DoesNotContain("balloon", Do("open /cloud/e.dwg latestref"));
         });

@@ -114,7 +114,7 @@ namespace Autodesk.Civil.AeccUiMgd
         public void RaiseReferenceStatusChanged(ManagedAuthMsg msg) => ReferenceStatusChanged?.Invoke(msg);
     }
 
-    /// <summary>The user's cloud authorization, set by the host.</summary>
+    /// <summary>The user's cloud authorization: refused unless a test says otherwise.</summary>
     public static class WebServiceUtils
     {
         public static bool Authorized { get; set; }

@@ -142,7 +142,6 @@ namespace HostProgram
                     using (var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(HostApplicationServices.Current.MachineRegistryProductRootKey))
                         key.SetValue(w[1], string.Join(" ", w.Skip(2)));
                     break;
-                case "auth": Autodesk.Civil.AeccUiMgd.WebServiceUtils.Authorized = w[1] == "on"; break;
                 case "drive": AeccDesktopConnector.DesktopConnectorDrive.Roots.Add(w[1]); break;
                 case "tab":
                     var tab = Tab(w[2]);
