@@ -61,6 +61,12 @@ namespace Tests
 
         public static RibbonTab Tab(string id) => Host.Palette.RibbonControl.Tabs.Single(t => t.Id == "CIVIL." + id);
         public static RibbonItem Item(string tabId, string itemId) => Tab(tabId).FindItem(itemId, true);
+        public static T Obj<T>(long id) where T : class
+        {
+            var db = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database;
+            return db.GetObject(db.GetObjectId(id)) as T;
+        }
+
         public static AdpWaypoint LastWaypoint(string name) => AdpWaypoint.Reached.Last(w => w.Name == name);
     }
 }

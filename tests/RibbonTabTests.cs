@@ -90,8 +90,7 @@ namespace Tests
             Assert.False(Item("ID_ContextSubassemblyMacroSAInAssembly", "AECC_SubassemblyClearOffset").IsEnabled);
             Assert.True(Item("ID_ContextSubassemblyMacroSAInAssembly", "AECC_CopySubassemblyTo").IsEnabled);
 
-            ((Autodesk.Civil.DatabaseServices.Assembly)Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database
-                .GetObject(Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database.GetObjectId(1))).OffsetBaselineNames.Add("Left");
+            Obj<Autodesk.Civil.DatabaseServices.Assembly>(1).OffsetBaselineNames.Add("Left");
             Do("select 1", "tab activate ID_ContextAssemblySelectSingle");
             Assert.True(Item("ID_ContextAssemblySelectSingle", "AECC_RemoveAssemblyOffset").IsEnabled);
         });

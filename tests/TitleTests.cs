@@ -19,6 +19,9 @@ namespace Tests
             Assert.Equal("COGO Point: 12 | A1", TitleOf("ID_ContextCogoPointSelectSingle", "add CogoPoint PointNumber=12 PointName=A1", "select 1"));
             Do("tab activate ID_ContextCogoPointSelectSingle", "add CogoPoint PointNumber=13", "select 2");
             Assert.Equal("COGO Point: 13", Tab("ID_ContextCogoPointSelectSingle").Title);
+            Obj<Autodesk.Civil.DatabaseServices.CogoPoint>(2).PointName = "B";
+            Do("open other.dwg", "activate Drawing1.dwg");
+            Assert.Equal("COGO Point: 13 | B", Tab("ID_ContextCogoPointSelectSingle").Title);
         });
 
         [Fact]
