@@ -85,7 +85,7 @@ namespace Tests
             Assert.Equal(true, waypoints[0]["IsSyncFileDurationIncludeSelectFileOperation"]);
             Assert.Equal(false, waypoints[1]["IsSyncFileDurationIncludeSelectFileOperation"]);
             Assert.Equal((double)waypoints[0]["TotalDuration"] - (double)waypoints[0]["DwgOpenDuration"] - (double)waypoints[0]["EndingDuration"] - (double)waypoints[0]["FinishingDuration"],
-                (double)waypoints[0]["StartingDuration"] + (double)waypoints[0]["SyncFileDuration"], 6);
+                (double)waypoints[0]["StartingDuration"] + (double)waypoints[0]["SyncFileDuration"], 1e-9);
         });
 
         [Fact]
