@@ -41,14 +41,15 @@ namespace HostProgram
             ReadLayout(layout);
 
             PlugIn = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AeccUiWindows.dll"));
-            foreach (var method in PlugInTypes().SelectMany(t => t.GetMethods(BindingFlags.Public | BindingFlags.Static)))
+            var types = PlugInTypes().ToList();
+            foreach (var method in types.SelectMany(t => t.GetMethods(BindingFlags.Public | BindingFlags.Static)))
                 try
                 {
                     foreach (var attribute in method.GetCustomAttributes<Autodesk.AutoCAD.Runtime.CommandMethodAttribute>())
                         Commands[attribute.GlobalName] = method;
                 }
                 catch (FileNotFoundException) { } // a method whose signature names a WPF type is no command
-            var start = PlugInTypes().Single(t => typeof(Autodesk.AutoCAD.Runtime.IExtensionApplication).IsAssignableFrom(t));
+            var start = types.Single(t => typeof(Autodesk.AutoCAD.Runtime.IExtensionApplication).IsAssignableFrom(t));
             ((Autodesk.AutoCAD.Runtime.IExtensionApplication)Activator.CreateInstance(start)).Initialize();
         }
 
