@@ -199,8 +199,8 @@ namespace Autodesk.Civil.UIWindows
     }
 
     /// <summary>
-    /// In an offering that is not Civil 3D, the panels of the commands it lacks are disabled. Each
-    /// tab id is checked once.
+    /// When CommonProperties.IsCivil3D is false, the panels of the commands that are missing are
+    /// disabled. Each tab id is checked once.
     /// </summary>
     private static void DisableSubsetCmdButtonsForTab(RibbonTab tab)
     {

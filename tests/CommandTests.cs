@@ -18,7 +18,7 @@ namespace Tests
             var file = Path.GetTempFileName();
             Do("tab show ID_ContextSurfaceTin", "tab activate ID_ContextSurfaceTin", "AeccDumpActiveRibbonTab", file);
             var dump = File.ReadAllLines(file);
-            Assert.StartsWith("Panel UID: ID_PanelContextSurfaceModify", dump[0]);
+            Assert.Equal("Panel UID: ID_PanelContextSurfaceModify, Source UID: ID_PanelContextSurfaceModify", dump[0]);
             Assert.Equal("    Item ID: ID_SurfaceModifyAddDataRibbonSplitButton, Item Type: RibbonSplitButton, Text: ", dump[1]);
             Assert.Equal("        Item ID: AECC_AddSurfaceBreaklines, Item Type: RibbonButton, Text: ", dump[2]);
 

@@ -22,7 +22,8 @@ namespace Tests
             // the product's user keys are cleared instead.
             var registry = Path.Combine(Path.GetTempPath(), "reg-" + Guid.NewGuid());
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
-            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"Software\Autodesk", false);
+            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"Software\StandInHost", false);
+            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"Software\Autodesk\Grading Optimization", false);
             var domain = AppDomain.CreateDomain("test", null, AppDomain.CurrentDomain.SetupInformation);
             try { domain.DoCallBack(new Invoker { Test = test }.Go); }
             finally

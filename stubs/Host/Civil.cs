@@ -330,7 +330,7 @@ namespace Autodesk.Civil.DataShortcuts
 
 namespace AeccDesktopConnector
 {
-    /// <summary>The cloud drives the desktop connector serves: a path under one of their roots is in a drive.</summary>
+    /// <summary>The cloud drives the connector serves: a path under one of their roots is in a drive.</summary>
     public static class DesktopConnectorDrive
     {
         public static List<string> Roots { get; } = new List<string>();

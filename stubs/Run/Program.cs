@@ -79,7 +79,7 @@ namespace HostProgram
                 }
                 else if (words[0] == "panel")
                 {
-                    panel = new RibbonPanel { UID = words[1], Source = new RibbonPanelSource { Id = words[1], Title = words[1] } };
+                    panel = new RibbonPanel { UID = words[1], Source = new RibbonPanelSource { Id = words[1], UID = words[1], Title = words[1] } };
                     tab.Panels.Add(panel);
                 }
                 else

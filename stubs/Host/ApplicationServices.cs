@@ -131,9 +131,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public class HostApplicationServices
     {
         public static HostApplicationServices Current { get; } = new HostApplicationServices();
-        public string MachineRegistryProductRootKey { get; set; } = @"Software\Autodesk\AutoCAD\R25.0\ACAD-8000:409";
-        public string UserRegistryProductRootKey { get; set; } = @"Software\Autodesk\AutoCAD\R25.0\ACAD-8000:409";
-        public string releaseMarketVersion { get; set; } = "2027";
+        public string MachineRegistryProductRootKey { get; set; } = @"Software\StandInHost";
+        public string UserRegistryProductRootKey { get; set; } = @"Software\StandInHost";
+        public string releaseMarketVersion { get; set; } = "1";
     }
 }
 
