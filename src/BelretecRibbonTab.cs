@@ -73,7 +73,7 @@ namespace Autodesk.Civil.UIWindows
                 {
                     // Used when the system variable gives null: the default value of the Profiles
                     // key is read as the profile name.
-                    Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(acadAppKeyName);
+                    using Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(acadAppKeyName);
                     if (key != null)
                     {
                         object tmpObject1 = key.GetValue(null);
@@ -90,7 +90,7 @@ namespace Autodesk.Civil.UIWindows
         private Boolean getValueData(string regKeyName, Boolean defaultValue)
         {
             if (regCurProfileGeneralKeyName == string.Empty) return defaultValue;
-            Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(regCurProfileGeneralKeyName);
+            using Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(regCurProfileGeneralKeyName);
             if (key != null)
             {
                 Object tmpObj = key.GetValue(regKeyName);
@@ -119,7 +119,7 @@ namespace Autodesk.Civil.UIWindows
             {
                 if (regCurProfileGeneralKeyName == string.Empty) return;
                 //User registry root key - HKEY_CURRENT_USER
-                Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(regCurProfileGeneralKeyName, true);
+                using Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(regCurProfileGeneralKeyName, true);
                 if (key != null)
                 {
                     String value = valueData ? strYes : strNo;

@@ -311,6 +311,11 @@ namespace Autodesk.Civil.UIWindows
             Application.DocumentManager.DocumentCreated -= new DocumentCollectionEventHandler(DocumentManager_DocumentCreated_CloseDCFiles);
             Application.DocumentManager.DocumentDestroyed -= new DocumentDestroyedEventHandler(DocumentManager_DocumentDestroyed);
             Application.DocumentManager.DocumentActivated -= new DocumentCollectionEventHandler(DocumentManager_DocumentActivated);
+            Application.DocumentManager.DocumentCreated -= new DocumentCollectionEventHandler(DocumentManager_DocumentCreated_Database);
+            Application.DocumentManager.DocumentCreated -= new DocumentCollectionEventHandler(DocumentManager_DocumentCreated_ReportRelatedData);
+            Application.DocumentManager.DocumentToBeDestroyed -= new DocumentCollectionEventHandler(DocumentManager_DocumentToBeDestroyed);
+            Application.DocumentManager.DocumentCreateStarted -= new DocumentCollectionEventHandler(DocumentCreateStarted_ADP);
+            Application.DocumentManager.DocumentCreated -= new DocumentCollectionEventHandler(DocumentCreated_ADP);
             _SheetSets.UnRegisterSheetSetMgrEvents();
         }
 

@@ -37,9 +37,9 @@ namespace Autodesk.Civil.UIWindows
         {
             // The URL is read from the product key under HKEY_LOCAL_MACHINE; if the value is
             // absent, nothing is opened.
-            object url = Microsoft.Win32.Registry.LocalMachine
-                .OpenSubKey(Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.Current.MachineRegistryProductRootKey)
-                .GetValue("HelpDownloadURL");
+            using var key = Microsoft.Win32.Registry.LocalMachine
+                .OpenSubKey(Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.Current.MachineRegistryProductRootKey);
+            object url = key.GetValue("HelpDownloadURL");
             if (url != null)
             {
                 OpenUrl((string)url);

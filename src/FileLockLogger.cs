@@ -46,7 +46,7 @@ namespace Autodesk.Civil.UIWindows
                     profName = (string) obj;
                 else
                 {
-                    RegistryKey rk = Registry.CurrentUser.OpenSubKey (profPath);
+                    using RegistryKey rk = Registry.CurrentUser.OpenSubKey (profPath);
                     if (rk != null)
                     {
                         object val = rk.GetValue (null);
@@ -83,13 +83,11 @@ namespace Autodesk.Civil.UIWindows
             if (IsFileLocked (filePath))
                 return true;
 
-            RegistryKey rkSettings = getRegistryKeyForProfile ();
+            using RegistryKey rkSettings = getRegistryKeyForProfile ();
             if (rkSettings == null)
                 return false;
 
-            RegistryKey lockedFilesReg = getLockedFilesKey (rkSettings);
-            if (lockedFilesReg == null)
-                lockedFilesReg = createLockedFilesKey (rkSettings);
+            using RegistryKey lockedFilesReg = getLockedFilesKey (rkSettings) ?? createLockedFilesKey (rkSettings);
 
             int count = 0;
             string[] valueNames;
@@ -104,11 +102,11 @@ namespace Autodesk.Civil.UIWindows
 
         public static bool UnlockFile (string filePath)
         {
-            RegistryKey rkSettings = getRegistryKeyForProfile ();
+            using RegistryKey rkSettings = getRegistryKeyForProfile ();
             if (rkSettings == null)
                 return false;
 
-            RegistryKey lockedFilesReg = getLockedFilesKey (rkSettings);
+            using RegistryKey lockedFilesReg = getLockedFilesKey (rkSettings);
             if (lockedFilesReg == null)
                 return false;
 
@@ -126,11 +124,11 @@ namespace Autodesk.Civil.UIWindows
         public static List<string> GetLockedFiles ()
         {
             List<string> lockedFiles = new List<string> ();
-            RegistryKey rkSettings = getRegistryKeyForProfile ();
+            using RegistryKey rkSettings = getRegistryKeyForProfile ();
             if (rkSettings == null)
                 return lockedFiles;
 
-            RegistryKey lockedFilesReg = getLockedFilesKey (rkSettings);
+            using RegistryKey lockedFilesReg = getLockedFilesKey (rkSettings);
             if (lockedFilesReg == null)
                 return lockedFiles;
 

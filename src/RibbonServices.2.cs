@@ -145,10 +145,12 @@ public partial class RibbonServices
             }
         }
 
-        // Subscribing and unsubscribing happen whether or not the tab was found. Two show calls in
-        // a row therefore add the handler twice.
+        // Subscribing and unsubscribing happen whether or not the tab was found. A show first
+        // drops an earlier subscription, so two show calls in a row add the handler once.
         if (bShow)
         {
+            commonProperties.PropertyChanged -=
+                Corridor_PropertyChanged;
             commonProperties.PropertyChanged +=
                 Corridor_PropertyChanged;
         }
@@ -765,9 +767,9 @@ public partial class RibbonServices
         }
 
         var ribbonPanel = tab.FindPanel(panelId);
-        // The button is changed only when its panel's enabled state also differs from bEnable. The
-        // result is true only when the button itself changed.
-        if (ribbonPanel != null && ribbonPanel.IsEnabled != bEnable)
+        // Disabling is skipped when the panel is already disabled; enabling always reaches the
+        // button. The result is true only when the button itself changed.
+        if (ribbonPanel != null && (bEnable || ribbonPanel.IsEnabled))
         {
             var ribbonItem = ribbonPanel.FindItem(buttonId);
             if (ribbonItem != null && ribbonItem.IsEnabled != bEnable)

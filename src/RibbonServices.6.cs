@@ -285,8 +285,9 @@ namespace Autodesk.Civil.UIWindows
                             CollectionViewSource vs = itemsSourceBinding.Source as CollectionViewSource;
                             if (vs != null)
                             {
-                                // Each activation adds another handler to Filter.
+                                // Each activation replaces the handler on Filter, so it is added once.
                                 // OnViewTabActivated removes it only when no drive is active.
+                                vs.Filter -= new FilterEventHandler(DriveVisualStyle_Filter);
                                 vs.Filter += new FilterEventHandler(DriveVisualStyle_Filter);
                             }
                         }

@@ -418,7 +418,8 @@ namespace Autodesk.Civil.UIWindows {
     {
       get
       {
-        object obj = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.Current.MachineRegistryProductRootKey).GetValue("SampleFolder");
+        using var key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.Current.MachineRegistryProductRootKey);
+        object obj = key.GetValue("SampleFolder");
 		    if (null == obj)
         {
           return false;
@@ -435,7 +436,8 @@ namespace Autodesk.Civil.UIWindows {
     {
       get
       {
-        object obj = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.Current.MachineRegistryProductRootKey).GetValue("SampleOnline");
+        using var key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.Current.MachineRegistryProductRootKey);
+        object obj = key.GetValue("SampleOnline");
 		  if (null == obj)
         {
           return false;

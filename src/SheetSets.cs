@@ -52,7 +52,7 @@ namespace Autodesk.Civil.UIWindows
         public class SheetSetEventHandler : IAcSmEvents
         {
             // Cookie Manager
-            private Dictionary<string, int> m_cookies = new Dictionary<string, int> ();
+            private Dictionary<string, int> m_cookies = new Dictionary<string, int> (StringComparer.OrdinalIgnoreCase);
 
             /// <summary>
             /// This is the entry point where we get notified of any events that took place. Note: This should be the only
