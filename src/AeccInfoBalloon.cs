@@ -11,7 +11,7 @@ namespace Autodesk.Civil.UIWindows
     public class AeccInfoBalloon
     {
         private string mMsgID;
-        private string mtitle;
+        private string mTitle;
         private string mApp;
         private string mCategory;
         private string action;
@@ -20,7 +20,7 @@ namespace Autodesk.Civil.UIWindows
         public AeccInfoBalloon(string messageId, string appName, string title, string message, string category)
         {
             this.mMsgID = messageId;
-            this.mtitle = title;
+            this.mTitle = title;
             this.mApp = appName;
             this.mCategory = category;
             this.action = Resources.Resources.BALLOON_ACTION_DO_NOT_SHOW_AGAIN;
@@ -35,7 +35,7 @@ namespace Autodesk.Civil.UIWindows
                  TaskDialog.HideableDialogSettingsDictionary.GetResult(this.mMsgID) == 0)
             {
                 InfoBalloonService.ShowBalloon(this.mMsgID, this.mApp,
-                    mtitle, mainMsg, action, new BalloonFunctionClickedEventHandler(DoNotShowBalloon));
+                    mTitle, mainMsg, action, new BalloonFunctionClickedEventHandler(DoNotShowBalloon));
             }
         }
 
@@ -50,7 +50,7 @@ namespace Autodesk.Civil.UIWindows
                 {
                     HideableDialogSettings newMessage = new HideableDialogSettings();
                     newMessage.Id = this.mMsgID;
-                    newMessage.Title = this.mtitle;
+                    newMessage.Title = this.mTitle;
                     newMessage.Category = this.mCategory;
                     newMessage.Application = this.mApp;
                     TaskDialog.HideableDialogSettingsDictionary.Add(newMessage);

@@ -63,10 +63,10 @@ namespace Autodesk.Civil.UIWindows
                 // "\General\".
                 string acadAppKeyName = Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.Current.UserRegistryProductRootKey + regProfiles;
                 //We must use the below method to get the profile name instead of Microsoft.Win32.Registry.LocalMachine.OpenSubKey (fail in 64 bit OS)
-                object tmpObject = Autodesk.AutoCAD.ApplicationServices.Core.Application.GetSystemVariable(strCurProfile);
-                if (tmpObject != null)
+                object profileName = Autodesk.AutoCAD.ApplicationServices.Core.Application.GetSystemVariable(strCurProfile);
+                if (profileName != null)
                 {
-                    regCurProfileGeneralKeyName = acadAppKeyName + tmpObject.ToString() + regGeneral;
+                    regCurProfileGeneralKeyName = acadAppKeyName + profileName.ToString() + regGeneral;
                     return;
                 }
                 else
@@ -76,9 +76,9 @@ namespace Autodesk.Civil.UIWindows
                     using Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(acadAppKeyName);
                     if (key != null)
                     {
-                        object tmpObject1 = key.GetValue(null);
-                        if (tmpObject1 != null)
-                            regCurProfileGeneralKeyName = acadAppKeyName + tmpObject1.ToString() + regGeneral;
+                        object defaultProfileName = key.GetValue(null);
+                        if (defaultProfileName != null)
+                            regCurProfileGeneralKeyName = acadAppKeyName + defaultProfileName.ToString() + regGeneral;
                     }
                 }
             }
@@ -93,11 +93,11 @@ namespace Autodesk.Civil.UIWindows
             using Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(regCurProfileGeneralKeyName);
             if (key != null)
             {
-                Object tmpObj = key.GetValue(regKeyName);
+                Object storedValue = key.GetValue(regKeyName);
                 // The comparison ignores case, so "yes" or "YES" give true. Any other stored text
                 // gives false, not the default.
-                if (tmpObj != null)
-                    return (tmpObj.ToString().ToLower() == strYes.ToLower());
+                if (storedValue != null)
+                    return (storedValue.ToString().ToLower() == strYes.ToLower());
             }
             return defaultValue;
         }
@@ -108,9 +108,9 @@ namespace Autodesk.Civil.UIWindows
             return getValueData(regValueNameShowRibbon, true);
         }
 
-        private void storeIsVisible(Boolean isVisiable)
+        private void storeIsVisible(Boolean isVisible)
         {
-            storeRegValue(regValueNameShowRibbon, isVisiable);
+            storeRegValue(regValueNameShowRibbon, isVisible);
         }
 
         private void storeRegValue(string regValueName, Boolean valueData)

@@ -93,23 +93,23 @@ public class DrawingStatusBarConverter : IValueConverter
     /// </summary>
     public object ConvertBack(object? value, Type targetType, object? parameter, CultureInfo culture)
     {
-        short num = (short)Application.UIBindings.SystemVariables["STATUSBAR"].Value!;
-        switch (num)
+        short statusBar = (short)Application.UIBindings.SystemVariables["STATUSBAR"].Value!;
+        switch (statusBar)
         {
             case 0:
-                num = 3;
+                statusBar = 3;
                 break;
             case 1:
-                num = 2;
+                statusBar = 2;
                 break;
             case 2:
-                num = 1;
+                statusBar = 1;
                 break;
             case 3:
-                num = 0;
+                statusBar = 0;
                 break;
         }
-        return num;
+        return statusBar;
     }
 }
 

@@ -54,7 +54,7 @@ namespace Autodesk.Civil.UIWindows
         /// Cleared by Reset, so only an open whose dialog was recorded is reported as coming from
         /// the dialog.
         /// </summary>
-        private static bool _isSelectFileDialogOpenned = false;
+        private static bool _isSelectFileDialogOpened = false;
         private static Dictionary<string, Tuple<long, bool>> _fileWillOpen = new Dictionary<string, Tuple<long, bool>>();
         private static Dictionary<string, long> _beginOpen = new Dictionary<string, long>();
         private static Dictionary<string, long> _endOpen = new Dictionary<string, long>();
@@ -67,7 +67,7 @@ namespace Autodesk.Civil.UIWindows
             _timer.Reset();
             _start = 0;
             _dialogToOpen = 0;
-            _isSelectFileDialogOpenned = false;
+            _isSelectFileDialogOpened = false;
             _fileWillOpen.Clear();
             _beginOpen.Clear();
             _endOpen.Clear();
@@ -101,20 +101,20 @@ namespace Autodesk.Civil.UIWindows
                 // With a dialog, the starting phase ends when the dialog hands over; otherwise it
                 // ends at the file-will-open event. The sync phase begins at the same point, so
                 // the two always add up to start-to-begin-open.
-                double startingCost = new TimeSpan(_isSelectFileDialogOpenned ? _dialogToOpen - _start : fileWillOpenTick - _start).TotalSeconds;
-                double syncFileCost = new TimeSpan(_isSelectFileDialogOpenned ? beginOpenTick - _dialogToOpen : beginOpenTick - fileWillOpenTick).TotalSeconds;
+                double startingCost = new TimeSpan(_isSelectFileDialogOpened ? _dialogToOpen - _start : fileWillOpenTick - _start).TotalSeconds;
+                double syncFileCost = new TimeSpan(_isSelectFileDialogOpened ? beginOpenTick - _dialogToOpen : beginOpenTick - fileWillOpenTick).TotalSeconds;
                 double dwgOpenCost = new TimeSpan(endOpenTick - beginOpenTick).TotalSeconds;
                 double endingCost = new TimeSpan(endTick - endOpenTick).TotalSeconds;
                 double finishingCost = new TimeSpan(_finished - endTick).TotalSeconds;
                 _logger.Log(FileLogger.LogType.Debug,
-                    $"[DrawingOpenADP] [DC:{dcVersion}] [{filename}] {(isDriveControlled ? "Cloud" : "Local")} {(_isSelectFileDialogOpenned ? "FromDialog" : "notFromDialog")} {(readonly_ ? "ReadOnly" : "Normal")} : ({totalCost}) {startingCost} {syncFileCost} {dwgOpenCost} {endingCost} {finishingCost}");
+                    $"[DrawingOpenADP] [DC:{dcVersion}] [{filename}] {(isDriveControlled ? "Cloud" : "Local")} {(_isSelectFileDialogOpened ? "FromDialog" : "notFromDialog")} {(readonly_ ? "ReadOnly" : "Normal")} : ({totalCost}) {startingCost} {syncFileCost} {dwgOpenCost} {endingCost} {finishingCost}");
 
                 AdpWaypoint waypoint = new AdpWaypoint("CIV3D.OpenDrawingDuration");
                 waypoint.addAttribute("DesktopConnectorVersion", dcVersion);
                 waypoint.addAttribute("IsDriveControlled", isDriveControlled);
                 waypoint.addAttribute("TotalDuration", totalCost);
                 waypoint.addAttribute("StartingDuration", startingCost);
-                waypoint.addAttribute("IsSyncFileDurationIncludeSelectFileOperation", _isSelectFileDialogOpenned);
+                waypoint.addAttribute("IsSyncFileDurationIncludeSelectFileOperation", _isSelectFileDialogOpened);
                 waypoint.addAttribute("SyncFileDuration", syncFileCost);
                 waypoint.addAttribute("IsReadOnly", readonly_);
                 waypoint.addAttribute("DwgOpenDuration", dwgOpenCost);
@@ -150,7 +150,7 @@ namespace Autodesk.Civil.UIWindows
             _logger.Log(FileLogger.LogType.Debug,
                 "[DrawingOpenADP]RecordDialogToOpen");
             _dialogToOpen = _timer.Elapsed.Ticks;
-            _isSelectFileDialogOpenned = true;
+            _isSelectFileDialogOpened = true;
         }
 
         public static void RecordFileWillOpen(string filename, bool readOnly)

@@ -598,7 +598,7 @@ namespace Autodesk.Civil.UIWindows
             }
         }
 
-        static void OnAcadPointCloudContextTabActicated(RibbonTab tab)
+        static void OnAcadPointCloudContextTabActivated(RibbonTab tab)
         {
             // The panel is added only once. If a panel with this UID already exists on the tab,
             // nothing is done, so repeated activations do not duplicate it.

@@ -30,18 +30,18 @@ namespace Autodesk.Civil.UIWindows
         /// </summary>
         private static void OnLabelsContextTabActivated(RibbonTab tab)
         {
-            bool flag = true;
-            bool oneLabelSelectionSet = true;
-            bool pseudoLabel = true;
+            bool groupLabel = true;
+            bool homogeneousSelection = true;
+            bool singleSelection = true;
             LabelType lType = default(LabelType);
-            string tagName = "";
+            string labelTypeName = "";
             // The four ref locals are filled in by IsLabelSelection. Their initial true/default
             // values only matter if that call leaves them unchanged.
-            if (IsLabelSelection(ref oneLabelSelectionSet, ref pseudoLabel, ref flag, ref lType, ref tagName))
+            if (IsLabelSelection(ref homogeneousSelection, ref singleSelection, ref groupLabel, ref lType, ref labelTypeName))
             {
 
                 // Only boundary segment line and curve labels take the field-edit branch below,
-                // and only when flag is false.
+                // and only when groupLabel is false.
                 bool isEditLabelFieldEnabled = false;
                 if (lType == LabelType.BoundarySegmentLineLabel
                     || lType == LabelType.BoundarySegmentCurveLabel)
@@ -78,9 +78,9 @@ namespace Autodesk.Civil.UIWindows
                 String resetLabelGroupMacro = "^C^C_AeccResetGroupLabels";
 
 
-                // When flag is set, flip, reverse, pin toggle and clear text are forced on
+                // When groupLabel is set, flip, reverse, pin toggle and clear text are forced on
                 // whatever the selection properties said. Edit properties is forced off.
-                if (flag)
+                if (groupLabel)
                 {
                     isEditLabelPropertiesEnabled = false;
                     isFlipLabelEnabled = true;
@@ -88,10 +88,10 @@ namespace Autodesk.Civil.UIWindows
                     isToggleEnabled = true;
                     isClearLabelTextEnabled = true;
 
-                    // Group edit and group reset are only offered for a single-label selection of
-                    // a known family. Each family supplies its own edit macro, and view frame and
+                    // Group edit and group reset are only offered for a selection of one label type
+                    // from a known family. Each family supplies its own edit macro, and view frame and
                     // match line labels also get their own reset macro.
-                    if (oneLabelSelectionSet)
+                    if (homogeneousSelection)
                     {
                         bool editLabelsEnabled = false;
                         switch (lType)
@@ -171,9 +171,9 @@ namespace Autodesk.Civil.UIWindows
                 }
                 else if (isEditLabelFieldEnabled)
                 {
-                    // For a pseudo label, reset is tied to the pin-toggle state, so Reset Text is
+                    // For a single selection, reset is tied to the pin-toggle state, so Reset Text is
                     // only available when the pin toggle is.
-                    if (pseudoLabel)
+                    if (singleSelection)
                     {
                         isEditLabelsEnabled = false;
                         isFlipLabelEnabled = false;
@@ -185,7 +185,7 @@ namespace Autodesk.Civil.UIWindows
                     }
                     else
                     {
-                        // A non-pseudo boundary segment label disables every button. The Renumber
+                        // A multiple selection of boundary segment labels disables every button. The Renumber
                         // Tags state from the selection properties is overridden here as well.
                         isEditLabelPropertiesEnabled = false; // This is because Labels have one continuous menu
                         isEditLabelsEnabled = false;
@@ -199,7 +199,7 @@ namespace Autodesk.Civil.UIWindows
                         isRenumberParcelLabelEnabled = false;
                     }
                 }
-                else if (oneLabelSelectionSet)
+                else if (homogeneousSelection)
                 {
                     // Single partially selected Multileader
                     isEditLabelsEnabled = false;
@@ -565,7 +565,7 @@ namespace Autodesk.Civil.UIWindows
         /// The status is reloaded only for a single-object selection. An empty or multi-object
         /// selection leaves the reference status as it was.
         /// </summary>
-        private static void OnSurfaceReferenceTabActived(RibbonTab tab)
+        private static void OnSurfaceReferenceTabActivated(RibbonTab tab)
         {
             ObjectIdCollection selSet = getCurrentSelectionSet();
             if (selSet.Count == 1)

@@ -273,13 +273,13 @@ namespace Autodesk.Civil.UIWindows
       }
     }
 
-    private static void CreateRibbonSeperator(RibbonPanelSource tcPanelSource)
+    private static void CreateRibbonSeparator(RibbonPanelSource tcPanelSource)
     {
-      var ribbonSeperator = new RibbonSeparator
+      var ribbonSeparator = new RibbonSeparator
       {
         SeparatorStyle = RibbonSeparatorStyle.Line
       };
-      tcPanelSource.Items.Add(ribbonSeperator);
+      tcPanelSource.Items.Add(ribbonSeparator);
     }
 
 
@@ -362,7 +362,7 @@ namespace Autodesk.Civil.UIWindows
         }
         else if (tab.Id.EndsWith("ID_ContextSurfaceDataReference", System.StringComparison.Ordinal))
         {
-          OnSurfaceReferenceTabActived(tab);
+          OnSurfaceReferenceTabActivated(tab);
         }
         else if (tab.Id.EndsWith("ID_ContextCorridorNoSelection", System.StringComparison.Ordinal) || tab.Id.EndsWith("ID_ContextCorridorSelectSingle", System.StringComparison.Ordinal))
         {
@@ -384,7 +384,7 @@ namespace Autodesk.Civil.UIWindows
         }
         else if (tab.Id.EndsWith("RBN_01740544", System.StringComparison.Ordinal))
         {
-          OnAcadPointCloudContextTabActicated(tab);
+          OnAcadPointCloudContextTabActivated(tab);
         }
         else if (tab.Id.EndsWith("ID_Civil3DManage", System.StringComparison.Ordinal))
         {
@@ -425,10 +425,10 @@ namespace Autodesk.Civil.UIWindows
 
         // The projection tab title is refreshed whatever tab was activated, because it is looked
         // up across the whole ribbon rather than taken from the activated tab.
-        var retCPSTab = Autodesk.AutoCAD.Ribbon.RibbonServices.RibbonPaletteSet.RibbonControl.Tabs.FirstOrDefault(i => i.Id.EndsWith("ID_ContextProfileProjectionSelectSingle", System.StringComparison.Ordinal));
-        if (retCPSTab != null)
+        var projectionTab = Autodesk.AutoCAD.Ribbon.RibbonServices.RibbonPaletteSet.RibbonControl.Tabs.FirstOrDefault(i => i.Id.EndsWith("ID_ContextProfileProjectionSelectSingle", System.StringComparison.Ordinal));
+        if (projectionTab != null)
         {
-          RibbonServices.RefreshProfileProjectionTabTitle(retCPSTab);
+          RibbonServices.RefreshProfileProjectionTabTitle(projectionTab);
         }
 
         // The shared edit panels are adjusted for every tab, after the tab-specific handler has
@@ -443,10 +443,10 @@ namespace Autodesk.Civil.UIWindows
       // tab.
       if (tab != null)
       {
-        var wp = new Autodesk.Civil.Internal.AdpWaypoint("CIV3D.Ribbon");
-        wp.addAttribute("TabName", tab.Name, false);
-        wp.addAttribute("TabId", tab.Id, false);
-        wp.reached();
+        var waypoint = new Autodesk.Civil.Internal.AdpWaypoint("CIV3D.Ribbon");
+        waypoint.addAttribute("TabName", tab.Name, false);
+        waypoint.addAttribute("TabId", tab.Id, false);
+        waypoint.reached();
       }
     }
     /// <summary>
@@ -597,24 +597,24 @@ namespace Autodesk.Civil.UIWindows
         panelRefSampleLinesModify.Source.Items.Remove(refSampleLineGroupButtons);
       }
 
-      var createDataShourtCutButton = panelContextSampleLinesLaunchPad.Source.Items.FirstOrDefault(i => i.Id == "^C^C_AeccCreateDataShortcuts");
+      var createDataShortcutButton = panelContextSampleLinesLaunchPad.Source.Items.FirstOrDefault(i => i.Id == "^C^C_AeccCreateDataShortcuts");
       bool isRefSampleLineGroupSelected = RibbonServices.IsReferencedSampleLineGroupSelected();
       if (isRefSampleLineGroupSelected)
       {
-        if (createDataShourtCutButton != null)
+        if (createDataShortcutButton != null)
         {
           // The button is removed outright rather than hidden, so it is created again with a new
           // instance when a non-referenced group is activated later.
-          panelContextSampleLinesLaunchPad.Source.Items.Remove(createDataShourtCutButton);
+          panelContextSampleLinesLaunchPad.Source.Items.Remove(createDataShortcutButton);
         }
         return;
       }
       else
       {
-        bool createDataShourtCutButtonEnableState = true;
-        if (createDataShourtCutButton != null)
+        bool createDataShortcutButtonEnableState = true;
+        if (createDataShortcutButton != null)
         {
-          createDataShourtCutButton.IsEnabled = createDataShourtCutButtonEnableState;
+          createDataShortcutButton.IsEnabled = createDataShortcutButtonEnableState;
           return;
         }
 
@@ -646,7 +646,7 @@ namespace Autodesk.Civil.UIWindows
             Source = ThemeManager.ImageSources,
             Path = new System.Windows.PropertyPath("Images[res:///c3d.dll/$10/$DATA_SHORTCUT_32]")
           },
-          IsEnabled = createDataShourtCutButtonEnableState
+          IsEnabled = createDataShortcutButtonEnableState
         };
 
         // Inserted at position 1, so it follows the first launch-pad item. If the panel is empty,

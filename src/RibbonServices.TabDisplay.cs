@@ -63,8 +63,8 @@ public partial class RibbonServices
             var ribbonControl = Autodesk.AutoCAD.Ribbon.RibbonServices.RibbonPaletteSet.RibbonControl;
             // Ids reach this method without the "CIVIL." prefix that FindTab expects. For example,
             // "ID_Foo" is looked up as "CIVIL.ID_Foo".
-            var strTabId2 = "CIVIL." + strTabId;
-            var ribbonTab = ribbonControl.FindTab(strTabId2);
+            var strSearchTabId = "CIVIL." + strTabId;
+            var ribbonTab = ribbonControl.FindTab(strSearchTabId);
             if (ribbonTab != null)
             {
                 if (bShow)
@@ -88,7 +88,7 @@ public partial class RibbonServices
 
     public static bool ShowCorridorSectionEditorTab(bool bShow)
     {
-        var flag = false;
+        var result = false;
         Data.CommonProperties commonProperties =
             UIWindows.ApplicationServices.Application.UIBindings
                 .CommonProperties;
@@ -141,7 +141,7 @@ public partial class RibbonServices
                     ribbonControl.HideContextualTab(ribbonTab);
                 }
 
-                flag = true;
+                result = true;
             }
         }
 
@@ -160,7 +160,7 @@ public partial class RibbonServices
                 Corridor_PropertyChanged;
         }
 
-        return flag;
+        return result;
     }
 
     public static bool ShowDriveTab(bool bShow)

@@ -309,9 +309,9 @@ namespace Autodesk.Civil.UIWindows {
 			CultureInfo culture = new CultureInfo(Autodesk.AutoCAD.Runtime.SystemObjects.DynamicLinker.ProductLcid, true);
 
 			//for international Help, say, CIV3D/2015/FRA/index.html
-			object obj2 = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.Current.MachineRegistryProductRootKey).GetValue("UPIRELEASE");
-			if (obj2 != null)
-				TheHelpSource = new Uri(string.Format("https://help.docs.example/view/CIV3D/{0}/{1}/", obj2, culture.ThreeLetterWindowsLanguageName));
+			object release = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.Current.MachineRegistryProductRootKey).GetValue("UPIRELEASE");
+			if (release != null)
+				TheHelpSource = new Uri(string.Format("https://help.docs.example/view/CIV3D/{0}/{1}/", release, culture.ThreeLetterWindowsLanguageName));
 			else
 				TheHelpSource = new Uri(string.Format("https://help.docs.example/view/CIV3D/2022/{0}/", culture.ThreeLetterWindowsLanguageName));
 		}
@@ -514,39 +514,39 @@ namespace Autodesk.Civil.UIWindows {
 
 				// One usage waypoint is sent per executed item, carrying the item's Id, Text, UID
 				// and the kind of host that ran it.
-				Autodesk.Civil.Internal.AdpWaypoint p = new Autodesk.Civil.Internal.AdpWaypoint("CIV3D.RibbonItemExecuted");
-				p.addAttribute("Id", item.Id, false);
-				p.addAttribute("Text", item.Text, false);
-				p.addAttribute("UID", item.UID, false);
-				p.addAttribute("ItemHost", e.ItemHost.ToString(), false);
+				Autodesk.Civil.Internal.AdpWaypoint waypoint = new Autodesk.Civil.Internal.AdpWaypoint("CIV3D.RibbonItemExecuted");
+				waypoint.addAttribute("Id", item.Id, false);
+				waypoint.addAttribute("Text", item.Text, false);
+				waypoint.addAttribute("UID", item.UID, false);
+				waypoint.addAttribute("ItemHost", e.ItemHost.ToString(), false);
 
 				// Panel and tab details are added only for items run from a ribbon tab. Items from
 				// other hosts report just the basic attributes.
 				if (e.ItemHost == Autodesk.Internal.Windows.RibbonItemHost.RibbonTab)
 				{
-					Autodesk.Windows.RibbonTab aTab = Autodesk.AutoCAD.Ribbon.RibbonServices.RibbonPaletteSet.RibbonControl.ActiveTab;
+					Autodesk.Windows.RibbonTab activeTab = Autodesk.AutoCAD.Ribbon.RibbonServices.RibbonPaletteSet.RibbonControl.ActiveTab;
 
-					if (aTab != null)
+					if (activeTab != null)
 					{
 						Autodesk.Windows.RibbonPanel panel = null;
 						// Searches the active tab, including nested items, for the executed item's
 						// Id. The panel UID is recorded only when both the item and its panel are
 						// found.
-						Autodesk.Windows.RibbonItem i = aTab.FindItem(item.Id, out panel, true);
+						Autodesk.Windows.RibbonItem foundItem = activeTab.FindItem(item.Id, out panel, true);
 
-						if (i != null && panel != null)
+						if (foundItem != null && panel != null)
 						{
-							p.addAttribute("PanelUID", panel.UID, false);
+							waypoint.addAttribute("PanelUID", panel.UID, false);
 						}
-						p.addAttribute("TabId", aTab.Id, false);
-						p.addAttribute("TabTitle", aTab.Title, false);
-						p.addAttribute("TabName", aTab.Name, false);
+						waypoint.addAttribute("TabId", activeTab.Id, false);
+						waypoint.addAttribute("TabTitle", activeTab.Title, false);
+						waypoint.addAttribute("TabName", activeTab.Name, false);
 					}
 				}
 
 				// The waypoint is sent only after all attributes have been added; attributes added
 				// after this call would not be included.
-				p.reached();
+				waypoint.reached();
 			}
 		}
 

@@ -12,7 +12,7 @@ namespace Autodesk.Civil.UIWindows.Plugins
     internal class GradingOptimizationCommandHandler : ICommand
     {
         private const string Grading_Optimization_RegkeyLocation = "Software\\Autodesk\\Grading Optimization\\";
-        private const string gradingOptinizationAssemblyName = "AeccUiMgdTerrainOpt";
+        private const string gradingOptimizationAssemblyName = "AeccUiMgdTerrainOpt";
 
         /// <summary>
         /// Represents ICommand object that wraps execute method of the Grading Optimization button.
@@ -83,7 +83,7 @@ namespace Autodesk.Civil.UIWindows.Plugins
                 // AppDomain, even with no install folder recorded.
                 foreach (var load in loaded)
                 {
-                    if (load.GetName().Name == gradingOptinizationAssemblyName)
+                    if (load.GetName().Name == gradingOptimizationAssemblyName)
                     {
                         return true;
                     }

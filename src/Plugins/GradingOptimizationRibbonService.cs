@@ -50,8 +50,7 @@ namespace Autodesk.Civil.UIWindows.Plugins
         /// <param name="tab">the home tab</param>
         private static void AddGradingOptimizationButton(RibbonTab tab)
         {
-            var getGradingOptiPanel = tab.FindPanel(GroundforcePanelID);
-            if (getGradingOptiPanel != null)
+            if (tab.FindPanel(GroundforcePanelID) != null)
             {
                 //the panel and button are already added
                 return;
@@ -117,15 +116,14 @@ namespace Autodesk.Civil.UIWindows.Plugins
 
         private static WSRibbonRoot ReadRibbonWorkspaceData()
         {
-            var data = (string)Autodesk.AutoCAD.ApplicationServices.Core.Application.GetSystemVariable("WSCURRENT");
-            var getRibbonXmlString = RibbonData.LoadXml("WSRibbonRoot", data);
-            if (string.IsNullOrEmpty(getRibbonXmlString))
+            var workspaceName = (string)Autodesk.AutoCAD.ApplicationServices.Core.Application.GetSystemVariable("WSCURRENT");
+            var ribbonXmlString = RibbonData.LoadXml("WSRibbonRoot", workspaceName);
+            if (string.IsNullOrEmpty(ribbonXmlString))
             {
                 // A current workspace with no ribbon XML is treated as having no profile settings.
                 return null;
             }
-            var wsRibbonRoot = RibbonUtil.ReadRibbonWorkspaceData(getRibbonXmlString);
-            return wsRibbonRoot;
+            return RibbonUtil.ReadRibbonWorkspaceData(ribbonXmlString);
         }
 
         private static bool IsPanelHiddenInProfile()

@@ -64,12 +64,12 @@ namespace Autodesk.Civil.UIWindows.Ribbon
         private void AddColorItem(RibbonColorItem item)
         {
             if(!m_Colors.Contains(item))
-                m_Colors.Insert((int)kOriginalColorCount, item);
+                m_Colors.Insert(kOriginalColorCount, item);
 
             // Each call inserts at most one item, so one removal is enough. A list of 13 grows to
             // 14, and index 13, the oldest pick, is dropped.
             if(m_Colors.Count > kMaxColorCount)
-                m_Colors.RemoveAt((int)kMaxColorCount);
+                m_Colors.RemoveAt(kMaxColorCount);
         }
     }
 
