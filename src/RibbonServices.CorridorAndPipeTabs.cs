@@ -21,8 +21,8 @@ public partial class RibbonServices
 
 	// Rehab ribbon visibility is global state impacting across drawings so define dll names and overlay subassemblies to check for in method
 	// IsRehabCorridorSelected for determining if rehab tab should be shown given selected corridor
-	private const string c3dstocksubassemblies_newrehabdll = "c3dstocksubassemblies.dll";
-	private const string c3dstocksubassemblies_newrehabdll2 = "c3dstocksubassemblies_newrehab.dll";
+	private const string c3dstocksubassembliesdll = "c3dstocksubassemblies.dll";
+	private const string c3dstocksubassemblies_newrehabdll = "c3dstocksubassemblies_newrehab.dll";
 	private const string Overlay_Level_1Lane_1Side = "Subassembly.Overlay_Level_1Lane_1Side";
 	private const string Overlay_Mill_Level_1Lane_1Side = "Subassembly.Overlay_Mill_Level_1Lane_1Side";
 	private const string Overlay_Mill_1Lane_1Side = "Subassembly.Overlay_Mill_1Lane_1Side";
@@ -458,7 +458,7 @@ public partial class RibbonServices
 												// subassembly comes from either stock assembly and
 												// is one of the six overlay classes. The method
 												// returns at the first match.
-												if ((dllName == c3dstocksubassemblies_newrehabdll || dllName == c3dstocksubassemblies_newrehabdll2) &&
+												if ((dllName == c3dstocksubassembliesdll || dllName == c3dstocksubassemblies_newrehabdll) &&
 													(subassemblyName == Overlay_Level_1Lane_1Side || subassemblyName == Overlay_Mill_Level_1Lane_1Side ||
 													 subassemblyName == Overlay_Mill_1Lane_1Side || subassemblyName == Overlay_Mill_Crown ||
 													 subassemblyName == Overlay_Mill_Level_Crown || subassemblyName == Overlay_Level_Crown))

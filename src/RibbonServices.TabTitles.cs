@@ -199,13 +199,13 @@ namespace Autodesk.Civil.UIWindows
 						}
 					}
 
-					SectionView pV = rt.GetObject(idSectionView, OpenMode.ForRead) as SectionView;
-					if (pV != null)
+					SectionView sV = rt.GetObject(idSectionView, OpenMode.ForRead) as SectionView;
+					if (sV != null)
 					{
 						strTabTitle = strTabTitle.Trim();
-						string pVName = GetEntityName(pV);
-						if (pVName.Length > 0)
-							strTabTitle += ": " + pVName;
+						string sVName = GetEntityName(sV);
+						if (sVName.Length > 0)
+							strTabTitle += ": " + sVName;
 					}
 				}
 			}
