@@ -88,9 +88,9 @@ namespace Autodesk.Civil.UIWindows
                     isToggleEnabled = true;
                     isClearLabelTextEnabled = true;
 
-                    // Group edit and group reset are only offered for a selection of one label type
-                    // from a known family. Each family supplies its own edit macro, and view frame and
-                    // match line labels also get their own reset macro.
+                    // Group edit and group reset are only offered for a selection of one label
+                    // type from a known family. Each family supplies its own edit macro, and view
+                    // frame and match line labels also get their own reset macro.
                     if (homogeneousSelection)
                     {
                         bool editLabelsEnabled = false;
@@ -171,8 +171,8 @@ namespace Autodesk.Civil.UIWindows
                 }
                 else if (isEditLabelFieldEnabled)
                 {
-                    // For a single selection, reset is tied to the pin-toggle state, so Reset Text is
-                    // only available when the pin toggle is.
+                    // For a single selection, reset is tied to the pin-toggle state, so Reset Text
+                    // is only available when the pin toggle is.
                     if (singleSelection)
                     {
                         isEditLabelsEnabled = false;
@@ -185,8 +185,9 @@ namespace Autodesk.Civil.UIWindows
                     }
                     else
                     {
-                        // A multiple selection of boundary segment labels disables every button. The Renumber
-                        // Tags state from the selection properties is overridden here as well.
+                        // A multiple selection whose first label is a boundary segment label
+                        // disables every button. The Renumber Tags state from the selection
+                        // properties is overridden here as well.
                         isEditLabelPropertiesEnabled = false; // This is because Labels have one continuous menu
                         isEditLabelsEnabled = false;
                         isEditLabelTextEnabled = false;
